@@ -1,0 +1,1 @@
+<%@ Application Inherits="Toxic3.Global" %>
