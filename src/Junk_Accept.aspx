@@ -38,7 +38,7 @@
 				<asp:Panel id="panSupplier1" runat="server"></asp:Panel>
 				</table>
 				<table border="1">
-				<tr><td>備查意見</td><td><asp:TextBox id="T_opinion" runat="server" TextMode="MultiLine"></asp:TextBox></td></tr>
+				<tr><td>備查意見</td><td><asp:TextBox id="T_opinion" runat="server"></asp:TextBox></td></tr>
 				<tr><td>建檔人員</td><td><asp:TextBox id="T_NAME" runat="server"></asp:TextBox></td></tr>
 				<tr><td>核准文號一</td><td><asp:TextBox id="T_ACCNO1" runat="server"></asp:TextBox></td></tr>
 				<tr><td>核准文號二</td><td><asp:TextBox id="T_ACCNO2" runat="server"></asp:TextBox></td></tr>

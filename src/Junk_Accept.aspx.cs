@@ -282,7 +282,7 @@ namespace Toxic3
 			}
 			if(T_opinion.Text =="" || T_NAME.Text =="" || T_ACCNO1.Text==""|| T_ACCNO2.Text=="")
 			{
-				Response.Write("<script>alert('程序中斷訊息：\\備查意見或建檔人員或核准文號未輸入，請修正！');</script>");
+				Response.Write("<script>alert('程序中斷訊息：\\n備查意見或建檔人員或核准文號未輸入，請修正！');</script>");
 				return;
 			}
 			else
