@@ -163,16 +163,18 @@ void Execute(BinaryWriter w, byte[] message)
 }
 
 // The T-SQL that the page writes, in SQLite's words; string literals stay as they are.
-string ToSqlite(string sql) => string.Concat(Regex.Split(sql, "('(?:[^']|'')*')").Select((part, i) => i % 2 == 1 ? part :
-	Regex.Replace(Regex.Replace(Regex.Replace(Regex.Replace(Regex.Replace(Regex.Replace(Regex.Replace(
-		Regex.Replace(part, @"\bBEGIN\s+TRAN\b|\bIF\s+@@ERROR\b.*", "", RegexOptions.IgnoreCase | RegexOptions.Singleline).Replace("+", "||"),
-		@"\bgetdate\(\)", "datetime('now','localtime')", RegexOptions.IgnoreCase),
-		@"\bleft\(([^,()]+),", "substr($1,1,", RegexOptions.IgnoreCase),
-		@"\bright\(([^,()]+),", "substr($1,-", RegexOptions.IgnoreCase),
-		@"\binsert\s+(?!into\b)", "insert into ", RegexOptions.IgnoreCase),
-		@"(?<!\(\s*)\b(insert|update|delete|select)\b", ";$1", RegexOptions.IgnoreCase),
-		@"@\w+", m => m.Value.ToLowerInvariant()),
-		@"^\s*;", "")));
+string ToSqlite(string sql) =>
+	string.Concat(Regex.Split(sql, "('(?:[^']|'')*')").Select((part, i) => i % 2 == 1 ? part : ToSqliteWords(part))).TrimStart(' ', ';');
+
+string ToSqliteWords(string part)
+{
+	part = Regex.Replace(part, @"\bBEGIN\s+TRAN\b|\bIF\s+@@ERROR\b.*", "", RegexOptions.IgnoreCase | RegexOptions.Singleline).Replace("+", "||");
+	foreach (var (pattern, replacement) in new[] {
+		(@"\bgetdate\(\)", "datetime('now','localtime')"), (@"\bleft\(([^,()]+),", "substr($1,1,"), (@"\bright\(([^,()]+),", "substr($1,-"),
+		(@"\binsert\s+(?!into\b)", "insert into "), (@"(?<!\(\s*)\b(insert|update|delete|select)\b", ";$1") })
+		part = Regex.Replace(part, pattern, replacement, RegexOptions.IgnoreCase);
+	return Regex.Replace(part, @"@\w+", m => m.Value.ToLowerInvariant());
+}
 
 byte[] Name(string s) => new[] { (byte)s.Length }.Concat(Encoding.Unicode.GetBytes(s)).ToArray();
 
