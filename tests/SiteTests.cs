@@ -89,11 +89,13 @@ public class SiteTests : IClassFixture<Site>
 		var page = site.LookUp("2");
 		Assert.DoesNotContain("HL_Photo", page);
 		Assert.DoesNotContain("<TR align=left >", page);
+		var secondClerk = site.LookUp("2");
 		var saved = Text(site.Post(page, "Button3", "T_opinion", "同意備查", "T_NAME", "林小華", "T_ACCNO1", "環署毒字第1號", "T_ACCNO2", "環署毒字第2號",
 			"D_REC_Y", "114", "D_REC_M", "02", "D_REC_D", "03", "D_DIS_Y", "113", "D_DIS_M", "11", "D_DIS_D", "30"));
 		Assert.Contains("alert('資料處理完成。')", saved);
 		Assert.DoesNotContain("id=\"Button3\"", saved);
 		Assert.Equal("0", EditState("2"));
+		Assert.Contains("資料儲存失敗", Text(site.Post(secondClerk, "Button3", "T_opinion", "重複", "T_ACCNO1", "3", "T_ACCNO2", "4")));
 
 		page = site.LookUp("2");
 		foreach (var shown in new[] { "value=\"同意備查\"", "value=\"林小華\"", "value=\"環署毒字第1號\"", "value=\"環署毒字第2號\"" })
