@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
 
 var port = 1433;
+var collation = new byte[] { 0x09, 0x04, 0xD0, 0x00, 0x34 }; // Latin1_General_CI_AS; every string goes as NVARCHAR
 var db = new SqliteConnection("Data Source=:memory:");
 db.Open();
 for (int i = 0; i < args.Length; i++)
@@ -77,7 +78,7 @@ void Send(Stream stream, byte[] data)
 void Login(BinaryWriter w)
 {
 	EnvChange(w, 1, Name("Toxic"), Name("master"));
-	EnvChange(w, 7, new byte[] { 5, 0x09, 0x04, 0xD0, 0x00, 0x34 }, new byte[] { 0 });
+	EnvChange(w, 7, new byte[] { 5 }.Concat(collation).ToArray(), new byte[] { 0 });
 	Token(w, 0xAD, t => { t.Write((byte)1); t.Write(new byte[] { 0x74, 0, 0, 4 }); t.Write(Name("SQL Server stand-in")); t.Write(new byte[] { 16, 0, 0, 0 }); });
 	EnvChange(w, 4, Name("4096"), Name("4096"));
 	Done(w, 0, 0);
@@ -125,7 +126,7 @@ void Execute(BinaryWriter w, byte[] message)
 					for (int i = 0; i < reader.FieldCount; i++)
 					{
 						w.Write(0); w.Write((ushort)1); w.Write((byte)0xE7); w.Write((ushort)8000);
-						w.Write(new byte[] { 0x09, 0x04, 0xD0, 0x00, 0x34 });
+						w.Write(collation);
 						w.Write(Name(reader.GetName(i)));
 					}
 					long rows = 0;
