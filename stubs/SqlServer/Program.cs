@@ -65,7 +65,7 @@ void Serve(TcpClient client)
 void Send(Stream stream, byte[] data)
 {
 	const int size = 4096 - 8;
-	for (int at = 0, id = 1; at < data.Length || at == 0; at += size, id++)
+	for (int at = 0, id = 1; ; at += size, id++)
 	{
 		var length = Math.Min(size, data.Length - at);
 		var last = at + length >= data.Length;
