@@ -106,21 +106,29 @@ void Execute(BinaryWriter w, byte[] message)
 		else if (max != 0xFFFF && r.ReadUInt16() is var n && n != 0xFFFF) value = Encoding.Unicode.GetString(r.ReadBytes(n));
 		values.Add((name, value));
 	}
+	// As in SQL Server, a failing statement ends neither the batch nor the transaction, unless SET XACT_ABORT ON;
+	// "IF @@ERROR <> 0 ROLLBACK TRAN ELSE COMMIT TRAN" looks at the batch's last statement alone.
+	var sql = values[0].Value!;
+	var abort = Regex.IsMatch(sql, @"\bSET\s+XACT_ABORT\s+ON\b", RegexOptions.IgnoreCase);
+	var rollbackOnError = Regex.IsMatch(sql, @"\bIF\s+@@ERROR\s*<>\s*0\s+ROLLBACK\b", RegexOptions.IgnoreCase);
 	lock (db)
 	{
 		using var tran = db.BeginTransaction();
-		using var command = db.CreateCommand();
-		command.Transaction = tran;
-		command.CommandText = ToSqlite(values[0].Value!);
-		foreach (var (name, value) in values.Skip(2)) command.Parameters.AddWithValue(name.ToLowerInvariant(), (object?)value ?? DBNull.Value);
-		var start = w.BaseStream.Position;
-		try
+		var error = 0;
+		foreach (Match statement in Regex.Matches(ToSqlite(sql), "(?:'(?:[^']|'')*'|[^;'])+"))
 		{
-			using (var reader = command.ExecuteReader())
+			if (statement.Value.Trim() == "") continue;
+			using var command = db.CreateCommand();
+			command.Transaction = tran;
+			command.CommandText = statement.Value;
+			foreach (var (name, value) in values.Skip(2)) command.Parameters.AddWithValue(name.ToLowerInvariant(), (object?)value ?? DBNull.Value);
+			var start = w.BaseStream.Position;
+			try
 			{
-				do
+				using var reader = command.ExecuteReader();
+				long rows = 0;
+				if (reader.FieldCount > 0)
 				{
-					if (reader.FieldCount == 0) continue;
 					w.Write((byte)0x81);
 					w.Write((ushort)reader.FieldCount);
 					for (int i = 0; i < reader.FieldCount; i++)
@@ -129,7 +137,6 @@ void Execute(BinaryWriter w, byte[] message)
 						w.Write(collation);
 						w.Write(Name(reader.GetName(i)));
 					}
-					long rows = 0;
 					for (; reader.Read(); rows++)
 					{
 						w.Write((byte)0xD1);
@@ -140,26 +147,30 @@ void Execute(BinaryWriter w, byte[] message)
 							w.Write((ushort)bytes.Length); w.Write(bytes);
 						}
 					}
-					Done(w, 0x11, rows);
-				} while (reader.NextResult());
-				Done(w, 0x10, Math.Max(reader.RecordsAffected, 0));
+				}
+				else rows = Math.Max(reader.RecordsAffected, 0);
+				Done(w, 0x11, rows);
+				error = 0;
 			}
-			tran.Commit();
-		}
-		catch (SqliteException e)
-		{
-			tran.Rollback();
-			w.BaseStream.SetLength(start);
-			w.BaseStream.Position = start;
-			Token(w, 0xAA, t =>
+			catch (SqliteException e)
 			{
-				t.Write(e.SqliteErrorCode); t.Write((byte)1); t.Write((byte)16);
-				var text = Encoding.Unicode.GetBytes(e.Message);
-				t.Write((ushort)(text.Length / 2)); t.Write(text);
-				t.Write(Name("stand-in")); t.Write((byte)0); t.Write(1);
-			});
-			Done(w, 0x02, 0);
+				w.BaseStream.SetLength(start);
+				w.BaseStream.Position = start;
+				Token(w, 0xAA, t =>
+				{
+					t.Write(e.SqliteErrorCode); t.Write((byte)1); t.Write((byte)16);
+					var text = Encoding.Unicode.GetBytes(e.Message);
+					t.Write((ushort)(text.Length / 2)); t.Write(text);
+					t.Write(Name("stand-in")); t.Write((byte)0); t.Write(1);
+				});
+				Done(w, 0x03, 0);
+				error = e.SqliteErrorCode;
+				if (abort) break;
+			}
 		}
+		if (error != 0 && (abort || rollbackOnError)) tran.Rollback();
+		else tran.Commit();
+		Done(w, 0, 0);
 	}
 }
 
@@ -169,7 +180,7 @@ string ToSqlite(string sql) =>
 
 string ToSqliteWords(string part)
 {
-	part = Regex.Replace(part, @"\bBEGIN\s+TRAN\b|\bIF\s+@@ERROR\b.*", "", RegexOptions.IgnoreCase | RegexOptions.Singleline).Replace("+", "||");
+	part = Regex.Replace(part, @"\bBEGIN\s+TRAN\b|\bSET\s+XACT_ABORT\s+ON\b|\bIF\s+@@ERROR\b.*", "", RegexOptions.IgnoreCase | RegexOptions.Singleline).Replace("+", "||");
 	foreach (var (pattern, replacement) in new[] {
 		(@"\bgetdate\(\)", "datetime('now','localtime')"), (@"\bleft\(([^,()]+),", "substr($1,1,"), (@"\bright\(([^,()]+),", "substr($1,-"),
 		(@"\binsert\s+(?!into\b)", "insert into "), (@"(?<!\(\s*)\b(insert|update|delete|select)\b", ";$1") })
