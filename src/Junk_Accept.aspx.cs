@@ -118,6 +118,7 @@ namespace Toxic3
 				string str_y = MyDataReader["Accept_Date"].ToString().Substring(0,3);
 				string str_m = MyDataReader["Accept_Date"].ToString().Substring(3,2);
 				string str_d = MyDataReader["Accept_Date"].ToString().Substring(5,2);
+				if (D_REC_Y.Items.FindByValue(str_y) == null) D_REC_Y.Items.Add(str_y);
 				D_REC_Y.SelectedValue =str_y;
 				D_REC_M.SelectedValue =str_m;
 				D_REC_D.SelectedValue =str_d;
@@ -125,6 +126,7 @@ namespace Toxic3
 				string str_y1 = MyDataReader["Dispatch_Date"].ToString().Substring(0,3);
 				string str_m1 = MyDataReader["Dispatch_Date"].ToString().Substring(3,2);
 				string str_d1 = MyDataReader["Dispatch_Date"].ToString().Substring(5,2);
+				if (D_DIS_Y.Items.FindByValue(str_y1) == null) D_DIS_Y.Items.Add(str_y1);
 				D_DIS_Y.SelectedValue =str_y1;
 				D_DIS_M.SelectedValue =str_m1;
 				D_DIS_D.SelectedValue =str_d1;
@@ -141,6 +143,7 @@ namespace Toxic3
 			}
 			MyDataReader.Close();
 			myCommand.Dispose();
+			conn.Close();
 		}
 		private void BindData()
 		{
@@ -244,6 +247,8 @@ namespace Toxic3
 			int month = int.Parse(DateTime.Now.Month.ToString());
 			int day = int.Parse(DateTime.Now.Day.ToString());
 		
+			D_REC_Y.Items.Clear();
+			D_DIS_Y.Items.Clear();
 			for (int i= year ;i >= (year - 10) ;i--)
 			{
 				if (i < 94)
@@ -309,7 +314,7 @@ namespace Toxic3
 				strSql_junk=" update Junk_State set Edit_state='0' where id=@Junk_ID ";
 			
 				string sql_pu;
-				sql_pu = " BEGIN TRAN " + strSql + strSql_junk + " IF @@ERROR <> 0  ROLLBACK TRAN ELSE  COMMIT TRAN  ";
+				sql_pu = " SET XACT_ABORT ON BEGIN TRAN " + strSql + strSql_junk + " IF @@ERROR <> 0  ROLLBACK TRAN ELSE  COMMIT TRAN  ";
 				System.Data.SqlClient.SqlCommand myCommand = new System.Data.SqlClient.SqlCommand(sql_pu,conn);
 				myCommand.Parameters.Add(new System.Data.SqlClient.SqlParameter("@Junk_ID", L_ID.Text));
 				myCommand.Parameters.Add(new System.Data.SqlClient.SqlParameter("@Junk_Opinion", T_opinion.Text));

@@ -72,6 +72,12 @@ public class SiteTests : IClassFixture<Site>
 		var today = DateTime.Now;
 		var date = new[] { (today.Year - 1911).ToString(), today.ToString("MM"), today.ToString("dd") };
 		Assert.Equal(date.Concat(date), Selected(page));
+		Assert.Equal(new[] { "103", "01", "20", "103", "01", "25" }, Selected(site.LookUp("3")));
+
+		// The page gives its connection back to the pool: after ten more look-ups it holds one to the SQL Server stand-in, the tests at most one.
+		for (int i = 0; i < 10; i++) site.LookUp("1");
+		Assert.InRange(System.IO.File.ReadLines("/proc/net/tcp").Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+			.Count(f => f[2].EndsWith(":0599") && f[3] == "01"), 1, 2);
 	}
 
 	[Fact]
@@ -95,7 +101,9 @@ public class SiteTests : IClassFixture<Site>
 		Assert.Contains("alert('資料處理完成。')", saved);
 		Assert.DoesNotContain("id=\"Button3\"", saved);
 		Assert.Equal("0", EditState("2"));
+		EditState("2", "1");
 		Assert.Contains("資料儲存失敗", Text(site.Post(secondClerk, "Button3", "T_opinion", "重複", "T_ACCNO1", "3", "T_ACCNO2", "4")));
+		Assert.Equal("1", EditState("2"));
 
 		page = site.LookUp("2");
 		foreach (var shown in new[] { "value=\"同意備查\"", "value=\"林小華\"", "value=\"環署毒字第1號\"", "value=\"環署毒字第2號\"" })
@@ -126,12 +134,14 @@ public class SiteTests : IClassFixture<Site>
 	static IEnumerable<string> Selected(string page) =>
 		Regex.Matches(page, "selected=\"selected\" value=\"(\\w+)\"").Cast<Match>().Select(m => m.Groups[1].Value);
 
-	static string EditState(string id)
+	// Reads a declaration's Edit_state, after setting it when a value is given (as Toxic2's editor does).
+	static string EditState(string id, string set = null)
 	{
 		using (var conn = new System.Data.SqlClient.SqlConnection("server=127.0.0.1,1433;database=Toxic;user id=toxic;password=toxic"))
-		using (var command = new System.Data.SqlClient.SqlCommand("select Edit_state from Junk_State where ID=@ID", conn))
+		using (var command = new System.Data.SqlClient.SqlCommand((set == null ? "" : "update Junk_State set Edit_state=@Set where ID=@ID ") + "select Edit_state from Junk_State where ID=@ID", conn))
 		{
 			command.Parameters.AddWithValue("@ID", id);
+			command.Parameters.AddWithValue("@Set", (object)set ?? DBNull.Value);
 			conn.Open();
 			return (string)command.ExecuteScalar();
 		}
