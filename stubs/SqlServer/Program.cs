@@ -176,7 +176,7 @@ void Execute(BinaryWriter w, byte[] message)
 
 // The T-SQL that the page writes, in SQLite's words; string literals stay as they are.
 string ToSqlite(string sql) =>
-	string.Concat(Regex.Split(sql, "('(?:[^']|'')*')").Select((part, i) => i % 2 == 1 ? part : ToSqliteWords(part))).TrimStart(' ', ';');
+	string.Concat(Regex.Split(sql, "('(?:[^']|'')*')").Select((part, i) => i % 2 == 1 ? part : ToSqliteWords(part)));
 
 string ToSqliteWords(string part)
 {
