@@ -105,7 +105,7 @@ namespace Toxic3
 			strSql = "select * from Junk_Accept where Junk_id=@Junk_id ";
 			System.Data.SqlClient.SqlCommand myCommand = new System.Data.SqlClient.SqlCommand(strSql,conn);
 			myCommand.Parameters.Add(new System.Data.SqlClient.SqlParameter("@Junk_id", T_ID.Text));
-			if (conn.State.ToString() == "Closed") conn.Open();
+			if (conn.State == ConnectionState.Closed) conn.Open();
 			System.Data.SqlClient.SqlDataReader MyDataReader = myCommand.ExecuteReader();
 			if (MyDataReader.Read())
 			{
@@ -243,9 +243,9 @@ namespace Toxic3
 		}
 		private void getdate()
 		{
-			int year = int.Parse(DateTime.Now.Year.ToString()) - 1911;
-			int month = int.Parse(DateTime.Now.Month.ToString());
-			int day = int.Parse(DateTime.Now.Day.ToString());
+			int year = DateTime.Now.Year - 1911;
+			int month = DateTime.Now.Month;
+			int day = DateTime.Now.Day;
 		
 			D_REC_Y.Items.Clear();
 			D_DIS_Y.Items.Clear();
@@ -279,7 +279,7 @@ namespace Toxic3
 		{
 			string[] instr = { T_opinion.Text,T_NAME.Text,T_ACCNO1.Text,T_ACCNO2.Text} ;
 			string ErrMsg;
-			ErrMsg = Public.CheckString(instr).ToString();
+			ErrMsg = Public.CheckString(instr);
 			if(ErrMsg !="")
 			{
 				Response.Write("<script>alert('程序中斷訊息：\\n您所輸入的字串中包含不被系統接受的字元，請修正！');</script>");
@@ -294,8 +294,8 @@ namespace Toxic3
 			{
 				string strDate_REC;
 				string strDate_DIS;
-				strDate_REC=(D_REC_Y.SelectedValue.ToString()+ D_REC_M.SelectedValue.ToString()+ D_REC_D.SelectedValue.ToString());
-				strDate_DIS=(D_DIS_Y.SelectedValue.ToString()+ D_DIS_M.SelectedValue.ToString()+ D_DIS_D.SelectedValue.ToString());
+				strDate_REC=(D_REC_Y.SelectedValue+ D_REC_M.SelectedValue+ D_REC_D.SelectedValue);
+				strDate_DIS=(D_DIS_Y.SelectedValue+ D_DIS_M.SelectedValue+ D_DIS_D.SelectedValue);
 			
 				string strSql;
 				strSql="";
@@ -326,7 +326,7 @@ namespace Toxic3
 				myCommand.Parameters.Add(new System.Data.SqlClient.SqlParameter("@Edit_Name", T_logName.Text));
 				try
 				{
-					if (conn.State.ToString() == "Closed") conn.Open();
+					if (conn.State == ConnectionState.Closed) conn.Open();
 					myCommand.ExecuteNonQuery();
 					Response.Write("<script>alert('資料處理完成。');</script>");
 					Button3.Visible = false;

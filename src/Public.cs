@@ -19,7 +19,7 @@ namespace Toxic3
 		#region static
 		public static string getDate()
 		{
-			int year = int.Parse(DateTime.Now.Year.ToString()) - 1911;
+			int year = DateTime.Now.Year - 1911;
 			string str_year=year.ToString();
 			string str_month= DateTime.Now.Month.ToString();
 			string str_day= DateTime.Now.Day.ToString();
@@ -71,7 +71,7 @@ namespace Toxic3
 			{
 				for (int i = 0; i <= XBadChar.GetLength(0) - 1; i++)
 				{
-					if (strInstr.GetValue(j).ToString().IndexOf(XBadChar.GetValue(i).ToString()) != -1) return "ERR";
+					if (strInstr[j].IndexOf(XBadChar[i].ToString()) != -1) return "ERR";
 				}
 			}
 			return "";
