@@ -215,23 +215,23 @@ namespace Toxic3
 				str1="\n<TR align=left >";
 				for (int j=0;j< ds.Tables[0].Columns.Count ; j++)
 				{
-					switch(j.ToString())
+					switch(j)
 					{
-						case "0":
+						case 0:
 							str1 = str1 + "<TD><FONT size=2 >" + HttpUtility.HtmlEncode(ds.Tables[0].Rows[i][j].ToString().Trim()) + "</FONT></TD>";
 							break;
-						case "1":
-							goto case "0";
-						case "2":
+						case 1:
+							goto case 0;
+						case 2:
 							str1 = str1 + "<TD><FONT size=2 >" + HttpUtility.HtmlEncode(ds.Tables[0].Rows[i][2].ToString().Trim() + ds.Tables[0].Rows[i][3].ToString().Trim()) + "</FONT></TD>";
 							break;
-						case "4":
+						case 4:
 							str1 = str1 + "<TD><FONT size=2 >" + HttpUtility.HtmlEncode(ds.Tables[0].Rows[i][4].ToString().Trim() + ds.Tables[0].Rows[i][5].ToString().Trim()) + "</FONT></TD>";
 							break;
-						case "6":
-							goto case "0";
-						case "7":
-							goto case "0";
+						case 6:
+							goto case 0;
+						case 7:
+							goto case 0;
 					}
 				}
 				str1+="</TR>";
