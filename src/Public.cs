@@ -28,9 +28,7 @@ namespace Toxic3
 			if(str_month.Length==1)		str_month = "0"+str_month;
 			if(str_day.Length==1)		str_day = "0"+str_day;
 
-			string xdate = str_year + str_month + str_day;
-
-			return xdate;
+			return str_year + str_month + str_day;
 
 		}
 		public static string IsNum(string strNum, string errNum, int floatNum)
